@@ -352,7 +352,7 @@ public class Arrow : MonoBehaviour
                 {
                     CollisionChangeStatus();
                     //做射中空白区域的处理 0=?
-                    waitToDes(gameObject, 1f);
+                    StartCoroutine(waitToDes(gameObject, 1f));
                     if (!GameManager.Instance.HaveToChange && GameManager.Instance.SetamePattern != GamePattern.PvpClassic &&
                         GameManager.Instance.SetamePattern != GamePattern.PvpRace)
                     {
@@ -501,7 +501,7 @@ public class Arrow : MonoBehaviour
                 if (CanAddPoint)
                 {
                     CollisionChangeStatus();
-                    waitToDes(gameObject, 1f);
+                    StartCoroutine(waitToDes(gameObject, 1f));
                     if (!GameManager.Instance.HaveToChange && GameManager.Instance.SetamePattern != GamePattern.PvpClassic &&
                         GameManager.Instance.SetamePattern != GamePattern.PvpRace)
                     {

@@ -331,6 +331,7 @@ public class RobotCameraController : MonoBehaviour  //用来控制机器人摄�
         // Int Range excludes 3, so this picks FollowCamera1 or FollowCamera2 on the new arrow.
         int i = UnityEngine.Random.Range(1, 3);
         nowCamera = NewArrow.transform.Find("FollowCamera" + i).gameObject;
+        MonoSingleton<UIManager>.Instance.GetUI<UIStatusView>().nowCamera = nowCamera;
         nowCamera.SetActive(true);
         RobotCamera.enabled = false;
     }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NameData : MonoBehaviour
+{
+    public string NAME;
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+using DG.Tweening;
+using UnityEngine;
+
+public class TweenStateBasic : MonoBehaviour
+{
+    public List<Tween> zb = new List<Tween>();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIBase : MonoBehaviour
+{
+}
+
+public delegate void OrderCallback();

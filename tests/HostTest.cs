@@ -1,0 +1,25 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>The engine stand-in is one shared world: each test starts from a reset one, store unpaid.</summary>
+public abstract class HostTest
+{
+    protected HostTest()
+    {
+        Host.Reset();
+        SubscriptionStore.SetPaid(false);
+        // The save is kept in memory for the whole run; each test starts from a new one.
+        typeof(SaveData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+    }
+
+    protected static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            Host.Frame();
+        }
+    }
+}
