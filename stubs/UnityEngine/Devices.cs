@@ -257,7 +257,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        static Scene active;
+        internal static Scene active;
 
         public static void LoadScene(string sceneName)
         {

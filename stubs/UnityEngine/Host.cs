@@ -93,7 +93,7 @@ namespace UnityEngine
             click = true;
         }
 
-        /// <summary>Every object destroyed, time back to 0 and the time scale to 1.</summary>
+        /// <summary>Every object destroyed, time back to 0, the time scale to 1, no scene loaded.</summary>
         public static void Reset()
         {
             World.Clear();
@@ -105,6 +105,7 @@ namespace UnityEngine
             Time.time = 0;
             Time.timeScale = 1;
             Time.deltaTime = 0;
+            SceneManagement.SceneManager.active = new SceneManagement.Scene();
         }
     }
 
