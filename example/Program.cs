@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class Program
 {
-    static void Main()
+    public static void Main()
     {
         UIStatusView status = Scene.Managers();
         GameObject ring = Scene.Target("8", "Doll", new Vector3(0, 0, 50));
