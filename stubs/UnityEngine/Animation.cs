@@ -20,11 +20,7 @@ namespace UnityEngine
 
         public float length { get { return clip.length; } }
 
-        public float normalizedTime
-        {
-            get { return time / length; }
-            set { time = value * length; }
-        }
+        public float normalizedTime { get { return time / length; } }
     }
 
     public class Animation : Behaviour

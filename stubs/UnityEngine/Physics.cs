@@ -30,13 +30,11 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool useGravity = true;
-        public bool isKinematic;
-        public float mass = 1;
         public RigidbodyConstraints constraints;
 
         public void AddForce(Vector3 force)
         {
-            velocity = velocity + force / mass * Time.fixedDeltaTime;
+            velocity = velocity + force * Time.fixedDeltaTime;
         }
     }
 
@@ -110,7 +108,7 @@ namespace UnityEngine
         {
             foreach (Rigidbody body in World.All<Rigidbody>())
             {
-                if (body.isKinematic || !body.gameObject.activeInHierarchy)
+                if (!body.gameObject.activeInHierarchy)
                 {
                     continue;
                 }
@@ -222,7 +220,7 @@ namespace UnityEngine
                 {
                     best = near;
                     found = true;
-                    hit = new RaycastHit { point = ray.origin + ray.direction * near, distance = near, collider = c };
+                    hit = new RaycastHit { point = ray.origin + ray.direction * near, collider = c };
                 }
             }
             return found;
