@@ -173,14 +173,25 @@ namespace DG.Tweening
 
         public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
         {
-            float from = 0;
-            return Make(null, duration, () => from = getter(), e => setter(from + (endValue - from) * e));
+            return To(null, getter, setter, endValue, duration);
         }
 
         public static Tweener To(Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
         {
+            return To(null, getter, setter, endValue, duration);
+        }
+
+        /// <summary>With a target, DOKill on it kills the tween.</summary>
+        internal static Tweener To(object target, Func<float> getter, Action<float> setter, float endValue, float duration)
+        {
+            float from = 0;
+            return Make(target, duration, () => from = getter(), e => setter(from + (endValue - from) * e));
+        }
+
+        internal static Tweener To(object target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
+        {
             Vector3 from = Vector3.zero;
-            return Make(null, duration, () => from = getter(), e => setter(Vector3.LerpUnclamped(from, endValue, e)));
+            return Make(target, duration, () => from = getter(), e => setter(Vector3.LerpUnclamped(from, endValue, e)));
         }
     }
 
@@ -262,20 +273,17 @@ namespace DG.Tweening
     {
         public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
         {
-            Vector3 from = Vector3.zero;
-            return DOTween.Make(t, duration, () => from = t.localPosition, e => t.localPosition = Vector3.LerpUnclamped(from, endValue, e));
+            return DOTween.To(t, () => t.localPosition, v => t.localPosition = v, endValue, duration);
         }
 
         static Tweener Axis(Transform t, int axis, float endValue, float duration)
         {
-            float from = 0;
-            return DOTween.Make(t, duration, () => from = axis == 0 ? t.localPosition.x : axis == 1 ? t.localPosition.y : t.localPosition.z, e =>
+            return DOTween.To(t, () => axis == 0 ? t.localPosition.x : axis == 1 ? t.localPosition.y : t.localPosition.z, v =>
             {
                 Vector3 p = t.localPosition;
-                float v = from + (endValue - from) * e;
                 if (axis == 0) p.x = v; else if (axis == 1) p.y = v; else p.z = v;
                 t.localPosition = p;
-            });
+            }, endValue, duration);
         }
 
         public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration)
@@ -312,8 +320,7 @@ namespace DG.Tweening
 
         public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
         {
-            Vector3 from = Vector3.zero;
-            return DOTween.Make(t, duration, () => from = t.localScale, e => t.localScale = Vector3.LerpUnclamped(from, endValue, e));
+            return DOTween.To(t, () => t.localScale, v => t.localScale = v, endValue, duration);
         }
 
         /// <summary>Kills the tweens of this transform.</summary>
@@ -324,13 +331,12 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Image image, float endValue, float duration)
         {
-            float from = 0;
-            return DOTween.Make(image, duration, () => from = image.color.a, e =>
+            return DOTween.To(image, () => image.color.a, a =>
             {
                 Color c = image.color;
-                c.a = from + (endValue - from) * e;
+                c.a = a;
                 image.color = c;
-            });
+            }, endValue, duration);
         }
     }
 }
