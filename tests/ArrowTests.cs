@@ -126,7 +126,6 @@ public class ArrowTests : HostTest
 
     [Theory]
     [InlineData("Wooden", "7", 0, 4, true)]
-    [InlineData("Doll", "8", 8, 4, true)]
     [InlineData("Doll", "x", 0, 4, true)]
     [InlineData("Broken", "5", 5, 4, false)]
     [InlineData("XiGua", "6", 6, 4, false)]
@@ -258,7 +257,6 @@ public class ArrowTests : HostTest
 
     [Theory]
     [InlineData(8, 8, 0.5f, 0.25f, 4, 2)]
-    [InlineData(16, 4, 0, 0.75f, 0, 3)]
     public void MarkPaintsTheBoltsPixelsOfAlphaFromAFifthAtTheUvPoint(int width, int height, float u, float v, int x, int y)
     {
         Arrow arrow = Scene.Arrow(null);

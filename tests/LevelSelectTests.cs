@@ -102,52 +102,73 @@ public class LevelSelectTests : HostTest
     }
 
     [Fact]
-    public void BattleSetsUpLevelWithMovingTarget()
+    public void BattleSetsUpLevelWhoseTargetMovesThroughItsPointsAndWhoseFanAndDummyTurn()
     {
         var level = new GameObject("Level");
         Battle battle = level.AddComponent<Battle>();
         GameObject target = Scene.Child(level, "Target");
-        GameObject mover = Scene.Child(Scene.Child(level, "Path"), "Mover");
+        GameObject slider = Scene.Child(Scene.Child(level, "Path"), "Slider");
+        GameObject fan = Scene.Child(level, "Fan");
+        GameObject dummy = Scene.Child(level, "Dummy");
         battle.关卡数 = 7;
         battle.射击靶子 = battle.任意物体__设置父物体可用 = target;
         battle.射击靶子位置 = new Vector3(1, 2, 3);
         battle.射击靶子角度 = new Vector3(0, 90, 0);
         battle.射击靶子大小 = new Vector3(2, 2, 2);
-        battle.运动物体 = battle.父物体 = battle.需要起立的物体 = mover;
-        battle.移动点数量 = 2;
-        battle.循环方式 = GamEnum.MoveType.Yoyo;
+        battle.运动物体 = battle.父物体 = slider;
         battle.SetLevel();
         battle.SetTargetPos();
         battle.SetTargetRotate();
         battle.SetScale();
         battle.SetParent();
-        battle.AddSport();
-        battle.AddGameobject();
-        battle.点的坐标[1] = new Vector3(5, 0, 0);
-        battle.SetPointVec();
-        battle.SetMoveFinal();
         Assert.Equal("7", battle.name);
-        Assert.Same(mover.transform, target.transform.parent);
-        Assert.Equal(new Vector3(1, 2, 3), target.transform.position);
-        Assert.Equal(90, target.transform.eulerAngles.y, 3);
+        Assert.Equal(new Vector3(1, 2, 3), target.transform.localPosition);
+        Assert.Equal(90, target.transform.localEulerAngles.y, 3);
         Assert.Equal(new Vector3(2, 2, 2), target.transform.localScale);
-        WaveMoveScript move = mover.GetComponent<WaveMoveScript>();
-        Assert.Same(mover.transform.parent, move.movePos[0].pos.parent);
-        Assert.Equal(new Vector3(5, 0, 0), move.movePos[1].pos.localPosition);
-        Assert.Equal(GamEnum.MoveType.Yoyo, move.m_MoveType);
-        battle.运动类型 = Sports.转动;
+        Assert.Same(slider.transform, target.transform.parent);
         battle.AddSport();
-        battle.自转偏移角度 = 45;
+        battle.移动点数量 = 3;
+        battle.AddGameobject();
+        battle.点的坐标[0] = new Vector3(-6, 0, 0);
+        battle.点的坐标[1] = new Vector3(0, 2, 0);
+        battle.点的坐标[2] = new Vector3(6, 0, 0);
+        battle.SetPointVec();
+        foreach (WaveMoveScript.moveData point in battle.点的具体属性设置)
+        {
+            point.StopTime = point.moveTime = 0.5f;
+        }
+        battle.循环方式 = GamEnum.MoveType.Yoyo;
+        battle.移动周期 = 2;
+        battle.移动完是否销毁 = battle.开始是否直接移动到第一个点 = true;
+        battle.SetMoveFinal();
+        battle.运动类型 = Sports.转动;
+        battle.运动物体 = fan;
+        battle.AddSport();
+        battle.自转偏移角度 = 90;
+        battle.旋转轴 = GamEnum.RotateType.Y;
+        battle.是否往回转 = GamEnum.LoopMode.Yoyo;
+        battle.转动旋转周期 = 0.5f;
+        battle.暂停时间 = 1;
         battle.SetRotateFinal();
-        Assert.Equal(45, battle.旋转动作脚本.RoatateAngle);
         battle.运动类型 = Sports.倒下站立;
+        battle.运动物体 = battle.需要起立的物体 = dummy;
         battle.AddSport();
         battle.起立物体的初始角度 = new Vector3(0, 0, 90);
-        battle.站立角度 = 90;
+        battle.站立角度 = -90;
+        battle.哪个轴站立 = ObjectStandUp.StandDirection.Z;
+        battle.多久起立一次 = battle.站立持续时间 = 1.5f;
         battle.SetStanUpInit();
         battle.SetStandFinal();
-        Assert.Equal(90, mover.transform.localEulerAngles.z, 3);
-        Assert.Equal(90, battle.站立倒下动作脚本.standAngle);
+        Vector3[] points = { new Vector3(-6, 0, 0), new Vector3(0, 2, 0), new Vector3(6, 0, 0), new Vector3(0, 2, 0) };
+        Host.Run(0.75f);
+        for (int i = 0; i < points.Length; i++)
+        {
+            Assert.Equal(points[i], slider.transform.localPosition);
+            Assert.Equal(i % 2 == 0 ? 90 : 0, fan.transform.localEulerAngles.y, 3);
+            Assert.Equal(i % 2 == 0 ? 90 : 0, dummy.transform.localEulerAngles.z, 3);
+            Host.Run(1.5f);
+        }
+        Assert.False(slider);
         // A motion already there is kept.
         battle.站立倒下动作脚本 = null;
         battle.AddSport();
