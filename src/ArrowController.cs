@@ -28,10 +28,13 @@ public class ArrowController : MonoBehaviour
     {
         if (!isOpen)
         {
-            ParadropMananger paradrop = FindObjectOfType<ParadropMananger>();
-            if (paradrop != null)
+            foreach (ParadropMananger paradrop in FindObjectsOfType<ParadropMananger>())
             {
-                paradrop.StopMove();
+                if (paradrop.BoxCollider.enabled)
+                {
+                    paradrop.StopMove();
+                    break;
+                }
             }
         }
     }

@@ -57,13 +57,13 @@ public class UIStatusView : UIBase
     public bool ComputeScore()
     {
         var p = PvpMananger.Get();
+        CannotGoon = ArrowCount <= 0;
         if (p.PlyerPvpShotScore == p.NpcShotScore)
         {
             return false;
         }
         p.PlyerPvpShotScore = 0;
         p.NpcShotScore = 0;
-        CannotGoon = ArrowCount <= 0;
         return true;
     }
 }

@@ -234,7 +234,7 @@ public class ArrowTests : HostTest
     [InlineData(GamePattern.Common, 1, false, 50, -1)]
     [InlineData(GamePattern.Common, 3, true, 60, 0)]
     [InlineData(GamePattern.PvpRace, 2, false, 55, 0)]
-    public void ArrowHittingTheCrateStopsItAndBanksHalfTheLevelsCopper(GamePattern pattern, int level, bool change, int gold, int score)
+    public void ArrowHittingACrateStillInPlayStopsItAndBanksHalfTheLevelsCopper(GamePattern pattern, int level, bool change, int gold, int score)
     {
         Scene.Managers();
         GameManager.Instance.SetamePattern = pattern;
@@ -253,6 +253,13 @@ public class ArrowTests : HostTest
         Assert.False(crate.canvas.gameObject.activeSelf);
         Near(at, crate.transform.localPosition);
         Near(heading, crate.transform.localEulerAngles);
+        // A second crate: the next hit opens it, not the one already opened.
+        ParadropMananger second = Crate();
+        Fire();
+        Host.Run(1);
+        Assert.False(second.BoxCollider.enabled);
+        Assert.Equal("+" + gold, second.Coins_Text.text);
+        Assert.Equal(2 * gold, SaveData.Instance.PlayerGold);
     }
 
     [Theory]

@@ -130,7 +130,7 @@ public class RobotTests : HostTest
     }
 
     [Fact]
-    public void ClassicPairTieTakesOneMoreArrowEachAndADecidedPairStartsAgain()
+    public void ClassicPairTieTakesOneMoreArrowEachUntilThePlayersArrowsAreGoneAndADecidedPairStartsAgain()
     {
         Build(GamePattern.PvpClassic);
         PvpMananger pvp = PvpMananger.Get();
@@ -142,8 +142,14 @@ public class RobotTests : HostTest
         Assert.True(ArrowController.Instance.RaceCanShot);
 
         ArrowController.Instance.RaceCanShot = false;
-        pvp.PlyerPvpShotScore = 13;
+        pvp.PlyerPvpShotScore = 20;
         status.ArrowCount = 0;
+        NpcTurn();
+        Assert.Equal(20, pvp.NpcShotScore);
+        Assert.True(status.CannotGoon);
+        Assert.False(ArrowController.Instance.RaceCanShot);
+
+        pvp.PlyerPvpShotScore = 33;
         NpcTurn();
         Assert.Equal(0, robot.ArrowCount);
         Assert.Equal(0, pvp.NpcShotScore + pvp.PlyerPvpShotScore);

@@ -92,6 +92,14 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
+            T[] found = FindObjectsOfType<T>();
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        /// <summary>The live components of that type on active objects, in the order the objects were made.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            var found = new List<T>();
             foreach (GameObject go in World.objects.ToArray())
             {
                 if (go.activeInHierarchy)
@@ -100,12 +108,12 @@ namespace UnityEngine
                     {
                         if (c is T && !c.destroyed)
                         {
-                            return (T)(Object)c;
+                            found.Add((T)(Object)c);
                         }
                     }
                 }
             }
-            return null;
+            return found.ToArray();
         }
     }
 
