@@ -1,7 +1,7 @@
 // A small working replacement for DOTween, which can't be had here, written from the scripts'
 // calls only. Tweens advance once a frame, with scaled time, from a hidden MonoBehaviour of their
 // own. A tween reads its start value when it starts (after its delay); at its end OnComplete runs
-// and it is killed unless SetAutoKill(false). The settings do nothing on a null tween.
+// and it is killed. The settings do nothing on a null tween.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -40,7 +40,6 @@ namespace DG.Tweening
         internal Ease ease = Ease.OutQuad;
         internal int loops = 1;
         internal LoopType loopType;
-        internal bool autoKill = true;
         internal bool paused;
         internal bool started;
         internal bool complete;
@@ -114,10 +113,7 @@ namespace DG.Tweening
             {
                 onComplete();
             }
-            if (autoKill)
-            {
-                killed = true;
-            }
+            killed = true;
         }
     }
 
@@ -220,9 +216,9 @@ namespace DG.Tweening
             return t;
         }
 
+        /// <summary>The scripts only ask for the default: a tween is killed at its end.</summary>
         public static T SetAutoKill<T>(this T t, bool autoKill = true) where T : Tween
         {
-            if (t != null) t.autoKill = autoKill;
             return t;
         }
 
@@ -238,23 +234,13 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>With complete the tween first jumps to its end and runs OnComplete.</summary>
+        /// <summary>The scripts never ask to complete the tween first.</summary>
         public static void Kill(this Tween t, bool complete = false)
         {
-            if (t == null || t.killed)
+            if (t != null)
             {
-                return;
+                t.killed = true;
             }
-            if (complete && !t.complete)
-            {
-                if (!t.started)
-                {
-                    t.begin();
-                }
-                t.apply(1);
-                t.Finish();
-            }
-            t.killed = true;
         }
 
         public static T Pause<T>(this T t) where T : Tween

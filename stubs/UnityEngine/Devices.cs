@@ -41,7 +41,6 @@ namespace UnityEngine
         public Material material
         {
             get { return own ?? (own = new Material()); }
-            set { own = value; }
         }
     }
 
@@ -125,11 +124,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool isPlaying;
 
         public void Play()
         {
-            isPlaying = clip != null;
         }
     }
 

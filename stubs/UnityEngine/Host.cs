@@ -23,7 +23,6 @@ namespace UnityEngine
             click = false;
             float dt = Time.timeScale / 60f;
             now += dt;
-            Time.time = (float)now;
             Starts();
             while (fixedNow + Time.fixedDeltaTime <= now + 1e-6)
             {
@@ -102,7 +101,6 @@ namespace UnityEngine
             fixedNow = 0;
             click = false;
             Input.down = false;
-            Time.time = 0;
             Time.timeScale = 1;
             Time.deltaTime = 0;
             SceneManagement.SceneManager.active = new SceneManagement.Scene();
@@ -114,7 +112,6 @@ namespace UnityEngine
         public static float deltaTime;
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1;
-        public static float time;
     }
 
     public static class Input

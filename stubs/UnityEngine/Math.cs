@@ -68,11 +68,6 @@ namespace UnityEngine
             return (a - b).magnitude;
         }
 
-        public static float Dot(Vector3 a, Vector3 b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z;
-        }
-
         public static Vector3 Cross(Vector3 a, Vector3 b)
         {
             return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -309,11 +304,6 @@ namespace UnityEngine
     {
         static System.Random random = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            random = new System.Random(seed);
-        }
-
         public static int Range(int min, int max)
         {
             return max <= min ? min : random.Next(min, max);
@@ -341,7 +331,5 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Collider collider;
-
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 }

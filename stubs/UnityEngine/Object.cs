@@ -218,7 +218,6 @@ namespace UnityEngine
         public string tag
         {
             get { return owner.tag; }
-            set { owner.tag = value; }
         }
 
         public T GetComponent<T>()
@@ -272,7 +271,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public int childCount { get { return children.Count; } }
 
         public Vector3 position
         {
@@ -300,7 +298,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }

@@ -10,14 +10,10 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
         FreezeRotationZ = 64,
-        FreezePosition = 14,
         FreezeRotation = 112,
         FreezeAll = 126
     }
@@ -68,13 +64,12 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         internal override void GetBox(out Vector3 min, out Vector3 max)
         {
             Vector3 scale = transform.lossyScale;
-            Vector3 middle = transform.position + Vector3.Scale(scale, center);
+            Vector3 middle = transform.position;
             Vector3 half = Vector3.Scale(scale, size) / 2;
             half = new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
             min = middle - half;
