@@ -271,7 +271,6 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-
         public Vector3 position
         {
             get { return parentT == null ? localPosition : parentT.TransformPoint(localPosition); }
