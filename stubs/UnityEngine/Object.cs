@@ -99,21 +99,7 @@ namespace UnityEngine
         /// <summary>The live components of that type on active objects, in the order the objects were made.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            var found = new List<T>();
-            foreach (GameObject go in World.objects.ToArray())
-            {
-                if (go.activeInHierarchy)
-                {
-                    foreach (Component c in go.components)
-                    {
-                        if (c is T && !c.destroyed)
-                        {
-                            found.Add((T)(Object)c);
-                        }
-                    }
-                }
-            }
-            return found.ToArray();
+            return World.All<Component>().FindAll(c => c is T && c.gameObject.activeInHierarchy).ConvertAll(c => (T)(Object)c).ToArray();
         }
     }
 
