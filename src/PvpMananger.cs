@@ -1,17 +1,10 @@
-using UnityEngine;
-
-public class PvpMananger : MonoBehaviour
+public class PvpMananger : MonoSingleton<PvpMananger>
 {
-    static PvpMananger instance;
     public int PlyerPvpShotScore;
     public int NpcShotScore;
 
     public static PvpMananger Get()
     {
-        if (instance == null)
-        {
-            instance = new GameObject("PvpMananger").AddComponent<PvpMananger>();
-        }
-        return instance;
+        return Instance;
     }
 }

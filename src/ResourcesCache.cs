@@ -1,18 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class ResourcesCache : MonoBehaviour
+public class ResourcesCache : MonoSingleton<ResourcesCache>
 {
-    static ResourcesCache instance;
     private Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
     public static ResourcesCache Get()
     {
-        if (instance == null)
-        {
-            instance = new GameObject("ResourcesCache").AddComponent<ResourcesCache>();
-        }
-        return instance;
+        return Instance;
     }
 
     public T GetEffects<T>(string name) where T : Object
