@@ -68,12 +68,10 @@ namespace UnityEngine
 
         internal override void GetBox(out Vector3 min, out Vector3 max)
         {
-            Vector3 scale = transform.lossyScale;
-            Vector3 middle = transform.position;
-            Vector3 half = Vector3.Scale(scale, size) / 2;
+            Vector3 half = Vector3.Scale(transform.lossyScale, size) / 2;
             half = new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
-            min = middle - half;
-            max = middle + half;
+            min = transform.position - half;
+            max = transform.position + half;
         }
     }
 
