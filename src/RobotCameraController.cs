@@ -161,6 +161,8 @@ public class RobotCameraController : MonoBehaviour  //用来控制机器人摄�
             ray = new Ray(RayStartPos.transform.position, ((shotdot.position - RayStartPos.transform.position).normalized + (new Vector3(m_x, m_y, m_z) * m_num)).normalized * 10000 * m_windPower);
             if (Physics.Raycast(ray, out hit, Mathf.Infinity))
                 Debug.DrawLine(ray.origin, hit.point, Color.red);
+            else
+                hit.point = ray.origin + ray.direction * Vector3.Distance(ray.origin, shotdot.position);
             TweenMananger.StopTween();
             Shot(newObj, hit.point);
             ShotAni();

@@ -119,6 +119,20 @@ public class RobotTests : HostTest
     }
 
     [Fact]
+    public void NpcArrowWhoseAimRayMissesEveryColliderStillFliesToItsDot()
+    {
+        Build(GamePattern.PvpRace);
+        PvpMananger.Get().PlyerPvpShotScore = 1;
+        foreach (GameObject ring in rings.Values)
+        {
+            ring.GetComponent<BoxCollider>().enabled = false;
+        }
+        NpcTurn();
+        Vector3 dot = LevelManangr._instance().GetShotDot(1, ScoreType.HighMark).position;
+        Assert.True(Vector3.Distance(dot, robot.ArrowPool.transform.GetChild(0).position) < 0.01f);
+    }
+
+    [Fact]
     public void RaceEndsWhenTheFifthNpcArrowLands()
     {
         Build(GamePattern.PvpRace);
