@@ -28,8 +28,8 @@ public class CameraFollow : MonoBehaviour
             if (haveGo)
             {
                 tt1.Kill();
-                // The move toward FollowObj is restarted after a 0.3 s delay. haveGo is already
-                // true here, so the restarted coroutine does not start a second tt1.
+                // The move toward FollowObj is restarted after a 0.3 s delay.
+                haveGo = false;
                 StopCoroutine("waitToChangeObjPos");
                 StartCoroutine("waitToChangeObjPos");
             }
@@ -164,8 +164,7 @@ public class CameraFollow : MonoBehaviour
 
     IEnumerator waitToRecover (Vector3 start)
     {
-        // This uses GameManager's CameraSpeed even for an Npc arrow, whose other timings use 1.
-        yield return new WaitForSeconds(0.78f * GameManager.Instance.CameraSpeed * index);
+        yield return new WaitForSeconds(0.78f * CameraSpeed * index);
 
         // The camera is reparented first so the local offset and angle are measured against the
         // arrow, then detached again.

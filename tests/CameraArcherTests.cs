@@ -64,7 +64,7 @@ public class CameraArcherTests : HostTest
     }
 
     [Fact]
-    public void StopAllActiveSlidesOnceOnly()
+    public void StopAllActiveRestartsTheSlideToFollowObj()
     {
         Scene.Managers();
         Transform early = Cam("FollowCamera2"), late = Cam("FollowCamera2");
@@ -77,10 +77,8 @@ public class CameraArcherTests : HostTest
         Host.Run(0.8f);
         Near(early.parent.Find("FollowObj").localPosition, early.localPosition);
         late.GetComponent<CameraFollow>().StopAllActive();
-        p = late.localPosition;
         Host.Run(1);
-        Near(p, late.localPosition);
-        Assert.True(p.z < -1);
+        Near(late.parent.Find("FollowObj").localPosition, late.localPosition);
     }
 
     [Fact]
