@@ -83,6 +83,7 @@ public class CharacterControl : MonoBehaviour
     }
     IEnumerator StopPlayAni()
     {
+        StopCoroutine("StartPlayAni");
         CanShou = false;
         CanShot = false;
         ani.clip = ani.GetClip("SongShou");
