@@ -150,8 +150,8 @@ public class Battle : MonoBehaviour
 
     public void AddSport()
     {
-        // AddComponent runs only when the component is missing, so if one already exists the
-        // matching field is not filled in and stays as it was.
+        // AddComponent runs only when the component is missing; either way the matching field
+        // then holds the moving object's component.
         switch (运动类型)
         {
             case Sports.平移:
@@ -159,18 +159,21 @@ public class Battle : MonoBehaviour
                 {
                     平移动作脚本 = 运动物体.AddComponent<WaveMoveScript>();
                 }
+                平移动作脚本 = 运动物体.GetComponent<WaveMoveScript>();
                 break;
             case Sports.转动:
                 if (运动物体.GetComponent<ObjectRotate>() == null)
                 {
                     旋转动作脚本 = 运动物体.AddComponent<ObjectRotate>();
                 }
+                旋转动作脚本 = 运动物体.GetComponent<ObjectRotate>();
                 break;
             case Sports.倒下站立:
                 if (运动物体.GetComponent<ObjectStandUp>() == null)
                 {
                     站立倒下动作脚本 = 运动物体.AddComponent<ObjectStandUp>();
                 }
+                站立倒下动作脚本 = 运动物体.GetComponent<ObjectStandUp>();
                 break;
         }
     }
@@ -186,7 +189,7 @@ public class Battle : MonoBehaviour
     /// </summary>
     public void AddGameobject()
     {
-        if (goList.Count > 0)
+        if (goList.Count > 0 || 点的坐标.Count > 0)
         {
             goList.Clear();
             点的坐标.Clear();

@@ -33,10 +33,8 @@ public class CloneScript : MonoBehaviour
         {
             if (!GameManager.Instance.IsCameraChange)
             {
-                // Adds fixedDeltaTime on each frame, not each second, so the actual interval
-                // depends on the frame rate. time starts at waittime so the first clone appears at
-                // once.
-                time += Time.fixedDeltaTime;
+                // time starts at waittime so the first clone appears at once.
+                time += Time.deltaTime;
 
                 if (time >= waittime)
                 {

@@ -169,9 +169,9 @@ public class LevelSelectTests : HostTest
             Host.Run(1.5f);
         }
         Assert.False(slider);
-        // A motion already there is kept.
+        // A motion already there is kept, and the field takes it.
         battle.站立倒下动作脚本 = null;
         battle.AddSport();
-        Assert.Null(battle.站立倒下动作脚本);
+        Assert.Same(dummy.GetComponent<ObjectStandUp>(), battle.站立倒下动作脚本);
     }
 }
