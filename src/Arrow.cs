@@ -954,7 +954,4 @@ public class Arrow : MonoBehaviour
     }
 
     public Texture2D bolt;
-    static Predicate<ArrowData> kr = delegate(ArrowData e) { return e.ArrowID == SaveData.Instance.ArrrowId; };
-
-    static Predicate<ArrowData> ks = delegate(ArrowData e) { return e.ArrowID == SaveData.Instance.ArrrowId; };
 }
