@@ -46,7 +46,7 @@ public class CameraFollow : MonoBehaviour
     GameObject obj;
     Transform parent;
     Arrow arrow;
-    bool asd;
+    bool lookAtArrow;
     float CameraSpeed;
     float index;
     bool haveGo;
@@ -73,15 +73,15 @@ public class CameraFollow : MonoBehaviour
         if (transform.name == "FollowCamera1")
         {
             transform.localPosition = new Vector3(0.3f, 0.2f, -1.8f);
-            // While asd is true, Update keeps the camera looking at the arrow. The OnComplete
-            // below clears it.
-            asd = true;
+            // While lookAtArrow is true, Update keeps the camera looking at the arrow. The
+            // OnComplete below clears it.
+            lookAtArrow = true;
 
             tPool.Add(transform.DOLocalMoveX(-0.1f, 0.78f * CameraSpeed * index).SetEase(Ease.Linear));
             tPool.Add(transform.DOLocalMoveZ(-1, 0.78f * CameraSpeed * index).SetEase(Ease.InQuad));
             tPool.Add(transform.DOLocalMoveY(0.1f, 0.78f * CameraSpeed * index).SetEase(Ease.Linear).OnComplete(()=> 
             {
-                asd = false;
+                lookAtArrow = false;
 
                 if (GameManager.Instance.NowTargetName == "Tu"
                     && GameManager.Instance.SetamePattern != GamEnum.GamePattern.PvpClassic && GameManager.Instance.SetamePattern != GamEnum.GamePattern.PvpRace)
@@ -127,7 +127,7 @@ public class CameraFollow : MonoBehaviour
 
     void Update()
     {
-        if (asd && transform.parent == arrow.transform)
+        if (lookAtArrow && transform.parent == arrow.transform)
         {
             transform.LookAt(arrow.transform);
         }
