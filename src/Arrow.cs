@@ -407,13 +407,13 @@ public class Arrow : MonoBehaviour
             }
 
 //判断碰撞的物体
-            if (string.IsNullOrEmpty(tag))
+            if (string.IsNullOrEmpty(firstContactTag))
             {
-                tag = collision.transform.tag;
+                firstContactTag = collision.transform.tag;
             }
 
             //判断射到箭上的情况
-            if (collision.gameObject.tag == "Tie" && tag == "Tie")
+            if (collision.gameObject.tag == "Tie" && firstContactTag == "Tie")
             {
                 m_boxCollider.material = null;
                 m_rigidbody.useGravity = true;
@@ -474,7 +474,7 @@ public class Arrow : MonoBehaviour
                 m_rigidbody.constraints = RigidbodyConstraints.FreezeAll;
                 // Velocity and constraints are frozen on any ground contact. Score and arrow count
                 // change only when the first latched contact was also ground.
-                if (CanAddPoint && tag == "Tu")
+                if (CanAddPoint && firstContactTag == "Tu")
                 {
                     SetParent();
                     CanAddPoint = false;
@@ -540,7 +540,7 @@ public class Arrow : MonoBehaviour
 
     private Transform parent;
     private bool isopen = false;
-    private string tag;
+    private string firstContactTag;
     private bool ClassicAddscore;
     private bool Isopen;
 
