@@ -28,7 +28,7 @@ public class ParadropMananger : TweenStateBasic
     void Start()
     {
         // trX is created in Awake, so it can only be registered here.
-        zb.Add(trX);
+        tweens.Add(trX);
         TweenMananger.AddTwensEvent(this);
 
 
@@ -58,7 +58,7 @@ public class ParadropMananger : TweenStateBasic
         {
             Rotate();
         });
-        zb.Add(trY);
+        tweens.Add(trY);
     }
 
     private void Update()

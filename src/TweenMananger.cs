@@ -16,7 +16,7 @@ public static class TweenMananger
         {
             if (state != null)
             {
-                foreach (Tween tween in state.zb)
+                foreach (Tween tween in state.tweens)
                 {
                     tween.Pause();
                 }

@@ -4,5 +4,5 @@ using UnityEngine;
 
 public class TweenStateBasic : MonoBehaviour
 {
-    public List<Tween> zb = new List<Tween>();
+    public List<Tween> tweens = new List<Tween>();
 }
