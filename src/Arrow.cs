@@ -631,7 +631,7 @@ public class Arrow : MonoBehaviour
         // curved path.
         if (ArrowController.Instance.m_MoveCurveType ==MoveCurveType.Line && i==1 )
         {
-            MoveRatrtate(hitpoint,index*0.8f *GameManager.Instance.CameraSpeed);
+            MoveRotate(hitpoint,index*0.8f *GameManager.Instance.CameraSpeed);
         }
         else
         {
@@ -756,7 +756,7 @@ public class Arrow : MonoBehaviour
         {
             if (ArrowController.Instance.m_MoveCurveType == MoveCurveType.Line)
             {
-                MoveRatrtate(lastPoint,0.8f * index* GameManager.Instance.CameraSpeed );
+                MoveRotate(lastPoint,0.8f * index* GameManager.Instance.CameraSpeed );
             }
             else
             {
@@ -769,7 +769,7 @@ public class Arrow : MonoBehaviour
         }
         else
         {
-            MoveRatrtate(lastPoint,0.8f*index * GameManager.Instance.CameraSpeed);
+            MoveRotate(lastPoint,0.8f*index * GameManager.Instance.CameraSpeed);
         }
         
         IeWaitToStartTrail();
@@ -846,7 +846,7 @@ public class Arrow : MonoBehaviour
     /// </summary>
     /// <param name="lastPoint"></param>
     /// <param name="time"></param>
-    public void MoveRatrtate(Vector3 lastPoint, float time)
+    public void MoveRotate(Vector3 lastPoint, float time)
     {
         OnStart(lastPoint, time);
     }
