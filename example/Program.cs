@@ -1,6 +1,6 @@
 // The start: it does the engine's part and no more. It builds what a scene would hold (the game's
 // managers from their real classes, one Doll target and one player arrow), fires the arrow at the
-// target with Arrow.Fire22 and runs the engine stand-in until the arrow lands.
+// target with Arrow.Fire and runs the engine stand-in until the arrow lands.
 using System;
 using UnityEngine;
 
@@ -12,7 +12,7 @@ public static class Program
         GameObject ring = Scene.Target("8", "Doll", new Vector3(0, 0, 50));
         Arrow arrow = Scene.Arrow(null);
         Host.Frame();
-        arrow.Fire22(ring.transform.position);
+        arrow.Fire(ring.transform.position);
         for (int i = 0; i < 600 && arrow._isFiring; i++)
         {
             Host.Frame();

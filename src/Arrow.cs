@@ -622,7 +622,7 @@ public class Arrow : MonoBehaviour
         
         FlyWithForce = true;
         transform.LookAt(hitpoint);
-        // This uses the same 100-unit scale as Fire22. The result is capped at 1, so flight time
+        // This uses the same 100-unit scale as Fire. The result is capped at 1, so flight time
         // never exceeds 0.8 × CameraSpeed.
         var index = Vector3.Distance(transform.localPosition, hitpoint)/100;
         index = index > 1 ? 1 : index;
@@ -714,7 +714,7 @@ public class Arrow : MonoBehaviour
     ///发射方法
     /// </summary>
     /// <param name="lastPoint"> </param>
-    public void Fire22(Vector3 lastPoint)
+    public void Fire(Vector3 lastPoint)
     {
         m_t = null;
         StopVector3 = lastPoint;

@@ -222,7 +222,7 @@ public class RobotCameraController : MonoBehaviour  //用来控制机器人摄�
         float distance = Vector3.Distance(arrrow.transform.position, hitpoint);
         float time = distance / 5;
         GameManager.Instance.HaveTarget = true;
-        arrrow.GetComponent<Arrow>().Fire22(hitpoint);
+        arrrow.GetComponent<Arrow>().Fire(hitpoint);
         AudioManager.Instance.PlaySound(AudioType.Shot2);
         arrrow.transform.SetParent(ArrowPool.transform);
     }

@@ -25,7 +25,7 @@ public class ArrowTests : HostTest
         Arrow arrow = Scene.Arrow(null);
         arrow.GetArrow = type;
         Host.Frame();
-        arrow.Fire22(new Vector3(x, 0, z));
+        arrow.Fire(new Vector3(x, 0, z));
         return arrow;
     }
 

@@ -107,7 +107,7 @@ public class CameraArcherTests : HostTest
         arrow.gameObject.SetActive(true);
         Gm.CameraSpeed = 4;
         Host.Frame();
-        arrow.Fire22(new Vector3(0, 0, 100));
+        arrow.Fire(new Vector3(0, 0, 100));
         return arrow.transform.Find("Camera1");
     }
 

@@ -104,7 +104,7 @@ public class RobotTests : HostTest
         Build(GamePattern.PvpRace);
         Arrow arrow = Scene.Arrow(null);
         Host.Frame();
-        arrow.Fire22(rings[10].transform.position);
+        arrow.Fire(rings[10].transform.position);
         Host.Run(2.5f);
         Assert.Equal(10, PvpMananger.Get().PlyerPvpShotScore);
         Assert.Equal(robot.RobotCamera.transform.localPosition, robot.BetweenCamera.transform.localPosition);
