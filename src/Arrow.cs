@@ -550,7 +550,7 @@ public class Arrow : MonoBehaviour
         {
             // The spin is applied only to the model holder, not to the arrow transform that flies
             // and collides.
-            Item.transform.Rotate(new Vector3(0, 0, (float)-rotateAngle));
+            Item.transform.Rotate(new Vector3(0, 0, -rotateAngle));
         }
     }
 

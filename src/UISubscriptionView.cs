@@ -43,11 +43,11 @@ public class UISubscriptionView : UIBase
   
     void Start()
     {  
-        btn_Close.onClick.AddListener(new UnityEngine.Events.UnityAction(CloseFunc));
-        btn_Buy.onClick.AddListener(new UnityEngine.Events.UnityAction(BuyFunc));
-        btn_Restore.onClick.AddListener(new UnityEngine.Events.UnityAction(Restore));
-        btn_Privacy.onClick.AddListener(new UnityEngine.Events.UnityAction(PrivacyFunc));
-        btn_Terms.onClick.AddListener(new UnityEngine.Events.UnityAction(TermsFunc));
+        btn_Close.onClick.AddListener(CloseFunc);
+        btn_Buy.onClick.AddListener(BuyFunc);
+        btn_Restore.onClick.AddListener(Restore);
+        btn_Privacy.onClick.AddListener(PrivacyFunc);
+        btn_Terms.onClick.AddListener(TermsFunc);
         NowTime = System.DateTime.Now;   
         if (FutureTime < NowTime)
         {
@@ -295,7 +295,7 @@ public class UISubscriptionView : UIBase
 
     public void GetReward()
     {
-        MonoSingleton<AudioManager>.Instance.PlaySound(AudioType.reward, (Transform)null, 0);
+        MonoSingleton<AudioManager>.Instance.PlaySound(AudioType.reward, null, 0);
         Box.SetActive(false);
         obj_Diamond.transform.localScale = Vector3.zero;
         obj_Coins.transform.localScale = Vector3.zero;

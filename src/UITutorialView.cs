@@ -121,7 +121,7 @@ public class UITutorialView : UIBase
                 OneMoreText.SetActive(false);
                 Complete.SetActive(true);
                 text_Congratulation.SetActive(true);
-                MonoSingleton<AudioManager>.Instance.PlaySound(AudioType.newExcellent, (Transform)null, 0);
+                MonoSingleton<AudioManager>.Instance.PlaySound(AudioType.newExcellent, null, 0);
                 break;
             case 8:
                 transform.SetAsLastSibling();
