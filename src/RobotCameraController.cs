@@ -219,8 +219,6 @@ public class RobotCameraController : MonoBehaviour  //用来控制机器人摄�
     {
         arrowAni.gameObject.SetActive(false);
         arrrow.SetActive(true);
-        float distance = Vector3.Distance(arrrow.transform.position, hitpoint);
-        float time = distance / 5;
         GameManager.Instance.HaveTarget = true;
         arrrow.GetComponent<Arrow>().Fire(hitpoint);
         AudioManager.Instance.PlaySound(AudioType.Shot2);

@@ -29,10 +29,6 @@ public class UITutorialView : UIBase
     private int step;
     private void Start()
     {
-        bool flag = false;
-        string deviceModel = SystemInfo.deviceModel;
-        
-
         btn_Continue.onClick.AddListener(Continue);
         btn_Skip.onClick.AddListener(Skip);
         btn_End.onClick.AddListener(End);

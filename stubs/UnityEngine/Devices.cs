@@ -214,11 +214,6 @@ namespace UnityEngine
         }
     }
 
-    public static class SystemInfo
-    {
-        public static string deviceModel { get { return "Host"; } }
-    }
-
     public static class LayerMask
     {
         static List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
