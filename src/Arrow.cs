@@ -441,7 +441,7 @@ public class Arrow : MonoBehaviour
 
                     PlayParticle("Tie");
                     //射到铁上产生反弹的效果
-                    m_rigidbody.velocity = new Vector3(0f, 0f, 1f) * UnityEngine.Random.Range(15, 20);
+                    m_rigidbody.velocity = Vector3.forward * UnityEngine.Random.Range(15, 20);
                     UIManager.Instance.GetUI<UIStatusView>().ReduceArrowNum();
 
                     DOTween.To(() => Trail.time, e => Trail.time = e, 0f, 0.2f).OnComplete(() => { Trail.enabled = false; });
@@ -449,7 +449,7 @@ public class Arrow : MonoBehaviour
                     // This tween only counts 2 seconds and then stops the bounce.
                     DOTween.To(() => time, e => time = e, 2, 2f).OnComplete(() =>
                     {
-                        m_rigidbody.velocity = new Vector3(0f, 0f, 1f) * 0;
+                        m_rigidbody.velocity = Vector3.zero;
                     });
                     _isFiring = false;
                     HaveShooting = false;
@@ -470,7 +470,7 @@ public class Arrow : MonoBehaviour
                     FlyWithForce = true;
                 }
 
-                m_rigidbody.velocity = new Vector3(0f, 0f, 1f) * 0;
+                m_rigidbody.velocity = Vector3.zero;
                 m_rigidbody.constraints = RigidbodyConstraints.FreezeAll;
                 // Velocity and constraints are frozen on any ground contact. Score and arrow count
                 // change only when the first latched contact was also ground.
@@ -511,7 +511,7 @@ public class Arrow : MonoBehaviour
             }
             else
             {
-                m_rigidbody.velocity = new Vector3(0f, 0f, 1f) * 0;
+                m_rigidbody.velocity = Vector3.zero;
                 CanAddPoint = false;
                 _isFiring = false;
             }

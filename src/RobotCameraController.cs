@@ -459,7 +459,7 @@ public class RobotCameraController : MonoBehaviour  //用来控制机器人摄�
                 HintPanel.GetComponent<RectTransform>().localPosition = pos;
                 HintPanel.transform.DOScale(new Vector3(0.5f, 0.5f, 0.5f), 0.3f).OnComplete(() =>
                 {
-                    HintPanel.transform.DOScale(new Vector3(1, 1, 1), 0.3f);
+                    HintPanel.transform.DOScale(Vector3.one, 0.3f);
                 });
                 DOTween.To(() => HintPanelStopTime, x => HintPanelStopTime = x, 0, HintPanelStopTime).SetEase(Ease.Linear).OnComplete(() =>
                 {
