@@ -19,9 +19,6 @@ public class UIThanksView : UIBase
     public OrderCallback OnClickCloseDoYouLike;
     public OrderCallback OnClickCloseGoToCommit;
     public OrderCallback OnClickGoToCommit;
-    public UIThanksView()
-    {
-    }
 
     private void Start()
     {
