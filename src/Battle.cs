@@ -155,25 +155,25 @@ public class Battle : MonoBehaviour
         switch (运动类型)
         {
             case Sports.平移:
-                if (运动物体.GetComponent<WaveMoveScript>() == null)
+                平移动作脚本 = 运动物体.GetComponent<WaveMoveScript>();
+                if (平移动作脚本 == null)
                 {
                     平移动作脚本 = 运动物体.AddComponent<WaveMoveScript>();
                 }
-                平移动作脚本 = 运动物体.GetComponent<WaveMoveScript>();
                 break;
             case Sports.转动:
-                if (运动物体.GetComponent<ObjectRotate>() == null)
+                旋转动作脚本 = 运动物体.GetComponent<ObjectRotate>();
+                if (旋转动作脚本 == null)
                 {
                     旋转动作脚本 = 运动物体.AddComponent<ObjectRotate>();
                 }
-                旋转动作脚本 = 运动物体.GetComponent<ObjectRotate>();
                 break;
             case Sports.倒下站立:
-                if (运动物体.GetComponent<ObjectStandUp>() == null)
+                站立倒下动作脚本 = 运动物体.GetComponent<ObjectStandUp>();
+                if (站立倒下动作脚本 == null)
                 {
                     站立倒下动作脚本 = 运动物体.AddComponent<ObjectStandUp>();
                 }
-                站立倒下动作脚本 = 运动物体.GetComponent<ObjectStandUp>();
                 break;
         }
     }
