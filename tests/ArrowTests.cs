@@ -73,11 +73,6 @@ public class ArrowTests : HostTest
         return GameManager.Instance.ThisNowScore;
     }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 0.01f, actual.ToString());
-    }
-
     [Theory]
     [InlineData(ArrowType.Player, GamePattern.Common, MoveCurveType.Line, 30, -40, 1, 24, true)]
     [InlineData(ArrowType.Player, GamePattern.Common, MoveCurveType.Curve, 120, -160, 0.5f, 24, false)]
@@ -97,7 +92,7 @@ public class ArrowTests : HostTest
         Frames(frames / 2 - 1);
         Assert.True(Vector3.Distance(arrow.transform.position, point) > 0.01f);
         Host.Frame();
-        Near(point, arrow.transform.position);
+        Near(point, arrow.transform.position, 0.01f);
     }
 
     [Fact]
@@ -117,10 +112,10 @@ public class ArrowTests : HostTest
         arrows[1].StreightShot(new Vector3(10, 0, -50), back, 2);
         arrows[2].StreightShot(back);
         Frames(25);
-        Near(new Vector3(0, 0, -200), arrows[0].GetComponent<Rigidbody>().velocity);
-        Near(new Vector3(10, 0, -50), arrows[1].transform.position);
+        Near(new Vector3(0, 0, -200), arrows[0].GetComponent<Rigidbody>().velocity, 0.01f);
+        Near(new Vector3(10, 0, -50), arrows[1].transform.position, 0.01f);
         Assert.Equal(Vector3.zero, arrows[1].GetComponent<Rigidbody>().velocity);
-        Near(new Vector3(0, 0, -300), arrows[2].GetComponent<Rigidbody>().velocity);
+        Near(new Vector3(0, 0, -300), arrows[2].GetComponent<Rigidbody>().velocity, 0.01f);
         Assert.True(arrows[2].transform.position.z < -100);
     }
 
@@ -251,8 +246,8 @@ public class ArrowTests : HostTest
         Vector3 at = crate.transform.localPosition, heading = crate.transform.localEulerAngles;
         Host.Run(60);
         Assert.False(crate.canvas.gameObject.activeSelf);
-        Near(at, crate.transform.localPosition);
-        Near(heading, crate.transform.localEulerAngles);
+        Near(at, crate.transform.localPosition, 0.01f);
+        Near(heading, crate.transform.localEulerAngles, 0.01f);
         // A second crate: the next hit opens it, not the one already opened.
         ParadropMananger second = Crate();
         Fire();

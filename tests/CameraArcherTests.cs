@@ -6,11 +6,6 @@ public class CameraArcherTests : HostTest
 {
     static GameManager Gm { get { return GameManager.Instance; } }
 
-    static void Near(Vector3 expected, Vector3 actual, float d = 0.001f)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < d, actual.ToString());
-    }
-
     // An arrow with FollowObj and a camera of that name.
     static Transform Cam(string name)
     {

@@ -15,6 +15,11 @@ public abstract class HostTest
         typeof(SaveData).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual, float d = 0.001f)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < d, actual.ToString());
+    }
+
     protected static void Frames(int count)
     {
         for (int i = 0; i < count; i++)
