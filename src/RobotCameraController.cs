@@ -227,8 +227,8 @@ public class RobotCameraController : MonoBehaviour  //用来控制机器人摄�
     public void GetWindFctor()
     {
         // Range with int bounds excludes 5, so the cases 0 to 4 cover every result.
-        int num = direction = UnityEngine.Random.Range(0, 5);
-        switch (num)
+        direction = UnityEngine.Random.Range(0, 5);
+        switch (direction)
         {
             case 0:
                 m_x = m_y = m_z = 0;
