@@ -74,7 +74,7 @@ public class Arrow : MonoBehaviour
         // In the default pattern every arrow uses the saved arrow. Otherwise only the player does,
         // and robots use the shared random index. The saved ArrowID must be in arrowDatas, or Find
         // returns null.
-        if (GameManager.Instance.SetamePattern == default(GamePattern))
+        if (GameManager.Instance.SetamePattern == GamePattern.Common)
         {
             name = arrowDatas.Find((ArrowData e) => e.ArrowID == SaveData.Instance.ArrrowId).ArrowName;
         }
@@ -131,8 +131,7 @@ public class Arrow : MonoBehaviour
 
     public void miunsArrowCount()
     {
-        // The default type counts as the player, so its shots also reduce the arrow count.
-        if (ArrowType == ArrowType.Player || ArrowType == default(ArrowType))
+        if (ArrowType == ArrowType.Player)
         {
             UIManager.Instance.GetUI<UIStatusView>().ReduceArrowNum();
         }
@@ -169,7 +168,7 @@ public class Arrow : MonoBehaviour
     
         ArrowEffects.Stop();
         //判断射到了哪一种物体
-        if (GameManager.Instance.SetamePattern != default(GamePattern))
+        if (GameManager.Instance.SetamePattern != GamePattern.Common)
         {
             // In every non-default pattern the collider is removed on the first trigger contact.
             // Destroy takes effect at the end of the frame, so only contacts in this frame are
@@ -751,7 +750,7 @@ public class Arrow : MonoBehaviour
         // Player arrows, the default pattern and First follow the chosen curve type. Npc arrows
         // otherwise always move linearly, and any other type always curves.
         if (ArrowType == ArrowType.Player ||
-            GameManager.Instance.SetamePattern == default(GamePattern) ||
+            GameManager.Instance.SetamePattern == GamePattern.Common ||
             GameManager.Instance.SetamePattern == GamePattern.First)
         {
             if (ArrowController.Instance.m_MoveCurveType == MoveCurveType.Line)
