@@ -28,24 +28,12 @@ namespace UnityEngine
             {
                 fixedNow += Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                foreach (MonoBehaviour mb in World.All<MonoBehaviour>())
-                {
-                    if (mb.started && mb.isEnabled && mb.gameObject.activeInHierarchy)
-                    {
-                        mb.Send("FixedUpdate");
-                    }
-                }
+                SendAll("FixedUpdate");
                 Physics.Step(Time.fixedDeltaTime);
             }
             Time.deltaTime = dt;
             Starts();
-            foreach (MonoBehaviour mb in World.All<MonoBehaviour>())
-            {
-                if (mb.started && mb.isEnabled && mb.gameObject.activeInHierarchy)
-                {
-                    mb.Send("Update");
-                }
-            }
+            SendAll("Update");
             foreach (MonoBehaviour mb in World.All<MonoBehaviour>())
             {
                 if (mb.gameObject.activeInHierarchy)
@@ -62,6 +50,18 @@ namespace UnityEngine
             }
             World.FlushDestroys();
             Input.down = false;
+        }
+
+        /// <summary>The message to every started, enabled script on an active object.</summary>
+        static void SendAll(string message)
+        {
+            foreach (MonoBehaviour mb in World.All<MonoBehaviour>())
+            {
+                if (mb.started && mb.isEnabled && mb.gameObject.activeInHierarchy)
+                {
+                    mb.Send(message);
+                }
+            }
         }
 
         static void Starts()
