@@ -129,7 +129,7 @@ public class RobotTests : HostTest
         }
         NpcTurn();
         Vector3 dot = LevelManangr._instance().GetShotDot(1, ScoreType.HighMark).position;
-        Assert.True(Vector3.Distance(dot, robot.ArrowPool.transform.GetChild(0).position) < 0.01f);
+        Near(dot, robot.ArrowPool.transform.GetChild(0).position, 0.01f);
     }
 
     [Fact]
