@@ -264,10 +264,10 @@ namespace DG.Tweening
 
         static Tweener Axis(Transform t, int axis, float endValue, float duration)
         {
-            return DOTween.To(t, () => axis == 0 ? t.localPosition.x : axis == 1 ? t.localPosition.y : t.localPosition.z, v =>
+            return DOTween.To(t, () => t.localPosition[axis], v =>
             {
                 Vector3 p = t.localPosition;
-                if (axis == 0) p.x = v; else if (axis == 1) p.y = v; else p.z = v;
+                p[axis] = v;
                 t.localPosition = p;
             }, endValue, duration);
         }

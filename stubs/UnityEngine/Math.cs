@@ -46,6 +46,16 @@ namespace UnityEngine
             z = 0;
         }
 
+        /// <summary>0 is x, 1 is y, 2 is z.</summary>
+        public float this[int index]
+        {
+            get { return index == 0 ? x : index == 1 ? y : z; }
+            set
+            {
+                if (index == 0) x = value; else if (index == 1) y = value; else z = value;
+            }
+        }
+
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
